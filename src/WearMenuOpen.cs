@@ -1,0 +1,10 @@
+using UnityEngine;
+using TMPro;
+
+public class WearMenuOpen : MonoBehaviour
+{
+	private void PressIt()
+	{
+		Game.it.OpenMenu("Menu" + base.gameObject.name, null, string.Empty, true, null);
+	}
+}
