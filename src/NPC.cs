@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 [System.Serializable]
 public class IdColor
 {
-	public int id;
+	public string id;
 	public Color color;
 }
 public class NPC : MonoBehaviour

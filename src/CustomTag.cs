@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class CustomTag : MonoBehaviour
+{
+    public string Name;
+    public string Skin;
+}

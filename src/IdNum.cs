@@ -1,0 +1,6 @@
+[System.Serializable]
+public class IdNum
+{
+	public string id;
+	public int num;
+}
