@@ -5,6 +5,7 @@ using System.Linq;
 using TMPro;
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -90,4 +91,77 @@ public static class World
 	}
 
 	public static T Text<T>(GameObject g, string path = "Text") where T : Component => g.transform.Find(path).GetComponent<T>();
+}
+
+public static class Levels
+{
+	public static GameObject BlockPrefab(string name, float chance = 100, int hp = 1)
+	{
+		var b = World.Prefab(name, typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(Block));
+		b.GetComponent<Block>().Chance = chance;
+		b.GetComponent<Block>().HP = hp;
+		return b;
+	}
+
+	// A level prefab as the game's levels hold it: the board, its goals and its curtains.
+	public static GameObject Level(int sizeX, int sizeY, GameObject[] blocks, params (string id, int num)[] tasks)
+	{
+		Resources.Add("(Cursor)", World.Prefab("(Cursor)", typeof(SpriteRenderer)));
+		var level = World.Prefab("Level", typeof(Match3));
+		var m = level.GetComponent<Match3>();
+		m.Size = new Vector2Int(sizeX, sizeY);
+		m.Blocks = blocks;
+		m.Tasks = tasks.Select(t => new IdNum { id = t.id, num = t.num }).ToArray();
+		var curt = World.Part(level, "Curtains", typeof(Animator), typeof(SpriteRenderer), typeof(Curtains)).GetComponent<Curtains>();
+		curt.CurtA = World.Part(level, "Curtains/A", typeof(MeshRenderer)).GetComponent<MeshRenderer>();
+		curt.CurtB = World.Part(level, "Curtains/B", typeof(MeshRenderer)).GetComponent<MeshRenderer>();
+		curt.rend = curt.GetComponent<SpriteRenderer>();
+		curt.sprites = new[] { "win", "lose", "tired" }.Select(n => new Sprite { name = n }).ToArray();
+		return level;
+	}
+
+	public static FlyStar Star(GameObject level, string name)
+	{
+		var star = World.Part(level, name, typeof(SpriteRenderer), typeof(FlyStar)).GetComponent<FlyStar>();
+		World.Part(star.gameObject, "Text", typeof(TextMeshPro));
+		star.MaxTouch = 2;
+		return star;
+	}
+
+	// The hero of the map: body, health and energy bars, alarms and the +/- indicators.
+	public static HeroFX Hero(GameObject prefab = null)
+	{
+		var hero = prefab ?? World.Prefab("Hero");
+		hero.AddComponent<Animator>();
+		World.Part(hero, "Body").transform.localPosition = new Vector3(-6, -2, 0);
+		var fx = hero.AddComponent<HeroFX>();
+		fx.HPAlarm = World.Part(hero, "HPAlarm");
+		fx.EnAlarm = World.Part(hero, "EnAlarm");
+		fx.HPPlus = World.Part(hero, "HPPlus");
+		fx.HPPlusText = World.Part(hero, "HPPlus/Text", typeof(TextMeshPro)).GetComponent<TMP_Text>();
+		fx.EnPlus = World.Part(hero, "EnPlus");
+		fx.EnPlusText = World.Part(hero, "EnPlus/Text", typeof(TextMeshPro)).GetComponent<TMP_Text>();
+		fx.HPBar = World.Part(hero, "HPBar", typeof(Bar2D)).GetComponent<Bar2D>();
+		fx.EnBar = World.Part(hero, "EnBar", typeof(Bar2D)).GetComponent<Bar2D>();
+		return Object.Instantiate(hero).GetComponent<HeroFX>();
+	}
+
+	public static Match3 Play(GameObject level, int frames = 80)
+	{
+		Game.it.CreateHelper(level, 5);
+		World.Frames(frames);
+		return Match3.it;
+	}
+
+	// Puts a block of that prefab at (x, y) through the board's own CreateTile.
+	public static Block Put(GameObject prefab, int x, int y)
+	{
+		if (Match3.Map[x, y]) Object.DestroyImmediate(Match3.Map[x, y].gameObject);
+		Match3.Map[x, y] = null;
+		var blocks = Match3.it.Blocks;
+		Match3.it.Blocks = new[] { prefab };
+		Match3.it.CreateTile(x, y);
+		Match3.it.Blocks = blocks;
+		return Match3.Map[x, y];
+	}
 }

@@ -31,7 +31,7 @@ namespace UnityEngine
 			MethodInfo m = FindMethod(mb.GetType(), name);
 			if (m == null) return;
 			try { m.Invoke(mb, m.GetParameters().Length == 0 ? null : new object[] { null }); }
-			catch (TargetInvocationException e) { throw e.InnerException; }
+			catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
 		}
 
 		static IEnumerable<MonoBehaviour> Live() =>
@@ -109,27 +109,30 @@ namespace UnityEngine
 
 		internal static void Destroy(Object obj, float time) { doomed.Add((obj, time)); }
 
+		// OnDestroy runs while the objects are still alive, then they go.
 		internal static void DestroyNow(Object obj)
 		{
 			if (!obj) return;
 			if (obj is GameObject g)
 			{
-				foreach (var x in g.transform.Hierarchy().Reverse().ToList())
+				var all = g.transform.Hierarchy().Reverse().ToList();
+				foreach (var c in all.SelectMany(x => x.components).ToList()) NotifyDestroy(c);
+				foreach (var x in all)
 				{
-					foreach (var c in x.components.ToList()) DestroyComponent(c);
+					foreach (var c in x.components) c.destroyed = true;
 					x.destroyed = true;
 					objects.Remove(x);
 				}
 				g.transform.parentT?.children.Remove(g.transform);
 			}
-			else if (obj is Component c) { DestroyComponent(c); c.gameObject.components.Remove(c); }
+			else if (obj is Component c) { NotifyDestroy(c); c.destroyed = true; c.gameObject.components.Remove(c); }
 		}
 
-		static void DestroyComponent(Component c)
+		static void NotifyDestroy(Component c)
 		{
-			if (c.destroyed) return;
-			if (c is MonoBehaviour mb && mb.awake) Call(mb, "OnDestroy");
-			c.destroyed = true;
+			if (c.destroyed || !(c is MonoBehaviour mb) || !mb.awake) return;
+			mb.awake = false;
+			Call(mb, "OnDestroy");
 		}
 
 		internal static void UnloadScene()
