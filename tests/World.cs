@@ -21,6 +21,7 @@ public static class World
 		Game.Answer = Game.Choices = string.Empty;
 		Game.SaveSlot = 0;
 		Game.CharName = string.Empty;
+		Game.toLastLevelIcon = false;
 		Boot.Build(ceGame);
 		Game.it.LOAD();
 	}
@@ -117,6 +118,9 @@ public static class Levels
 		curt.CurtB = World.Part(level, "Curtains/B", typeof(MeshRenderer)).GetComponent<MeshRenderer>();
 		curt.rend = curt.GetComponent<SpriteRenderer>();
 		curt.sprites = new[] { "win", "lose", "tired" }.Select(n => new Sprite { name = n }).ToArray();
+		m.Star1 = Star(level, "Star1");
+		m.Star2 = Star(level, "Star2");
+		m.Star4 = Star(level, "Star4");
 		return level;
 	}
 
@@ -124,7 +128,7 @@ public static class Levels
 	{
 		var star = World.Part(level, name, typeof(SpriteRenderer), typeof(FlyStar)).GetComponent<FlyStar>();
 		World.Part(star.gameObject, "Text", typeof(TextMeshPro));
-		star.MaxTouch = 2;
+		star.MaxTouch = 5;
 		return star;
 	}
 
