@@ -50,7 +50,7 @@ public static class Boot
 		UnityEngine.Object.DontDestroyOnLoad(cam);
 
 		var hud = new GameObject("HUDCamera");
-		hud.transform.position = new Vector3(0, 1000, -10);
+		hud.transform.position = new Vector3(0, 0, -10);
 		Child(hud, "Fader").AddComponent<SpriteRenderer>();
 		Child(hud, "Fader2").AddComponent<SpriteRenderer>();
 		hud.AddComponent<Camera>().depth = 1;
@@ -62,8 +62,11 @@ public static class Boot
 		game.AddComponent<AwardWork>();
 		game.AddComponent<Key>().AllKeys = "abcdefghijklmnopqrstuvwxyz".Select(c => c.ToString()).Concat(new[] { "up", "down", "left", "right", "space", "return" }).ToArray();
 		game.AddComponent<Lang>();
-		var data = Child(game, "[Data]");
-		data.AddComponent<Data>().hero = Child(data, "Hero").AddComponent<NPC>();
+		var data = Child(game, "[Data]").AddComponent<Data>();
+		data.hero = Child(data.gameObject, "Hero").AddComponent<NPC>();
+		data.hero.custom = new string[5];
+		data.hero.color = new[] { new IdColor { id = "Skin", color = Color.white }, new IdColor { id = "Hair", color = Color.white } };
+		data.container = new[] { "Hair", "Head", "Body", "Legs", "Foots" }.Select(n => Child(data.gameObject, n).AddComponent<Container>()).ToArray();
 		var message = Child(game, "Message");
 		Child(message, "Text").AddComponent<TextMeshPro>();
 		message.AddComponent<Message>();

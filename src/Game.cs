@@ -139,17 +139,13 @@ public class Game : MonoBehaviour
 
 		GameObject menu = Instantiate(prefab);
 		menu.name = name;
-		if (parent)
+		Transform par = parent ? parent.transform : Camera.main ? Camera.main.transform : null;
+		if (par)
 		{
-			menu.transform.parent = parent.transform;
-			menu.transform.localPosition = Vector3.zero;
+			menu.transform.parent = par;
+			menu.transform.localPosition = parent ? Vector3.zero : new Vector3(0, 0, 10 - Menus.Count);
 		}
-		else
-		{
-			Transform cam = onHUD && HUDCam.it ? HUDCam.it.transform : Camera.main ? Camera.main.transform : null;
-			if (cam) menu.transform.position = cam.position + new Vector3(0, 0, 10);
-			if (onHUD) ToHUDLayer(menu);
-		}
+		if (onHUD) ToHUDLayer(menu);
 		Menus.Add(menu);
 		MENU = menu;
 

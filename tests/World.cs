@@ -31,9 +31,7 @@ public static class World
 		for (int i = 0; i < n; i++) Player.Frame(0.02f);
 	}
 
-	static Camera CameraOf(Vector3 p) => Mathf.Abs(p.y - HUDCam.it.transform.position.y) < 100 ? HUDCam.cam : Camera.main;
-
-	public static void MouseTo(Vector3 world) { Input.mousePosition = CameraOf(world).WorldToScreenPoint(world); }
+	public static void MouseTo(Vector3 world) { Input.mousePosition = Camera.main.WorldToScreenPoint(world); }
 
 	public static void Click(GameObject g) => Click(g.transform.position);
 	public static void Click(Vector3 world)
@@ -133,12 +131,13 @@ public static class Levels
 	}
 
 	// The hero of the map: body, health and energy bars, alarms and the +/- indicators.
-	public static HeroFX Hero(GameObject prefab = null)
+	public static HeroFX Hero(GameObject prefab = null, string globalData = "")
 	{
 		var hero = prefab ?? World.Prefab("Hero");
 		hero.AddComponent<Animator>();
 		World.Part(hero, "Body").transform.localPosition = new Vector3(-6, -2, 0);
 		var fx = hero.AddComponent<HeroFX>();
+		fx.GlobalData = globalData;
 		fx.HPAlarm = World.Part(hero, "HPAlarm");
 		fx.EnAlarm = World.Part(hero, "EnAlarm");
 		fx.HPPlus = World.Part(hero, "HPPlus");

@@ -96,7 +96,10 @@ namespace UnityEngine
 
 		internal static Collider2D OverlapPoint(Vector2 p) =>
 			objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Collider2D>()
-				.Where(c => c.enabled && !c.destroyed && c.Contains(p)).OrderBy(c => c.transform.position.z).FirstOrDefault();
+				.Where(c => c.enabled && !c.destroyed && c.Contains(p))
+				.OrderByDescending(c => c.gameObject.layer == UILayer).ThenBy(c => c.transform.position.z).FirstOrDefault();
+		// The HUD camera draws the UI layer over the world, so its colliders are hit first.
+		const int UILayer = 5;
 
 		// Ends the running game: every object goes, kept ones too, as when the player quits.
 		public static void Clear()
