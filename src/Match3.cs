@@ -342,6 +342,13 @@ public class Match3 : MonoBehaviour
 			foreach (Block b in Map) if (b) b.CheckStep();
 		foreach (FlyStar star in Stars()) star.StepWork();
 		MakeNewTiles();
+		int tasksLeft = 0;
+		foreach (IdNum task in Tasks) if (task.num > 0) tasksLeft += task.num;
+		foreach (Code code in GetComponentsInChildren<Code>())
+		{
+			code.StepIt();
+			code.WorkIt(Steps, tasksLeft);
+		}
 	}
 
 	public void JustNext()
