@@ -108,6 +108,7 @@ namespace UnityEngine
 			doomed.Clear();
 			mouseDownOn = null;
 			Input.Reset();
+			Application.quitting = false;
 		}
 
 		internal static void Destroy(Object obj, float time) { doomed.Add((obj, time)); }
@@ -203,7 +204,7 @@ namespace UnityEngine
 	{
 		public static bool isPlaying => true;
 		public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
-		public static bool quitting { get; private set; }
+		public static bool quitting { get; internal set; }
 		public static void Quit() { quitting = true; }
 		public static string streamingAssetsPath { get; set; } = FindStreamingAssets();
 		public static string persistentDataPath { get; set; } =
