@@ -109,6 +109,8 @@ namespace UnityEngine
 			mouseDownOn = null;
 			Input.Reset();
 			Application.quitting = false;
+			Time.Reset();
+			fixedTime = 0;
 		}
 
 		internal static void Destroy(Object obj, float time) { doomed.Add((obj, time)); }
@@ -154,6 +156,7 @@ namespace UnityEngine
 		public static float unscaledDeltaTime { get; private set; } = 0.02f;
 		public static int frameCount { get; private set; }
 		internal static void Advance(float dt) { time += dt; deltaTime = dt; unscaledDeltaTime = dt; frameCount++; }
+		internal static void Reset() { time = 0; frameCount = 0; }
 	}
 
 	public enum KeyCode
