@@ -81,13 +81,8 @@ public class Match3Tests
 	{
 		var m = Board(3, 1);
 		Block a = Match3.Map[0, 0], b = Match3.Map[2, 0];
-		World.MouseTo(a.transform.position);
-		Input.Press("mouse 0");
+		World.Drag(a.transform.position, b.transform.position);
 		World.Frames();
-		World.MouseTo(b.transform.position);
-		World.Frames();
-		Input.Release("mouse 0");
-		World.Frames(2);
 		Assert.Same(a, Match3.Map[2, 0]);
 		Assert.Same(b, Match3.Map[0, 0]);
 		Assert.Equal(new Vector2Int(2, 0), a.Place);

@@ -132,16 +132,7 @@ public class WardrobeTests
 		Assert.Equal(new Color(1, 0, 0, 1), Data.it.hero.color[1].color);
 	}
 
-	static void DragTo(Button from, Button to)
-	{
-		World.MouseTo(from.transform.position);
-		Input.Press("mouse 0");
-		World.Frames();
-		World.MouseTo(to.transform.position);
-		World.Frames();
-		Input.Release("mouse 0");
-		World.Frames();
-	}
+	static void DragTo(Button from, Button to) => World.Drag(from.transform.position, to.transform.position);
 
 	[Fact]
 	public void BuyingIsRefusedWhenHeldOrShortOfGold()

@@ -43,6 +43,18 @@ public static class World
 		Frames();
 	}
 
+	// Press on one place, move there with the button held, release.
+	public static void Drag(Vector3 from, Vector3 to)
+	{
+		MouseTo(from);
+		Input.Press("mouse 0");
+		Frames();
+		MouseTo(to);
+		Frames();
+		Input.Release("mouse 0");
+		Frames();
+	}
+
 	public static void Key(string key)
 	{
 		Input.Press(key);
