@@ -63,14 +63,6 @@ public static class World
 		Frames();
 	}
 
-	public static GameObject Child(GameObject parent, string name, params Type[] components)
-	{
-		var g = new GameObject(name);
-		g.transform.parent = parent.transform;
-		foreach (var t in components) g.AddComponent(t);
-		return g;
-	}
-
 	// A prefab: an object outside the running scene, with child objects named by path ("Menu/Frame/Text").
 	public static GameObject Prefab(string name, params Type[] components)
 	{
