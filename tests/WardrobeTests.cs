@@ -135,6 +135,28 @@ public class WardrobeTests
 	static void DragTo(Button from, Button to) => World.Drag(from.transform.position, to.transform.position);
 
 	[Fact]
+	public void ScriptsDressTheHeroBySending()
+	{
+		World.Start();
+		Lib.obj["None"] = World.Prefab("None", typeof(SpriteRenderer));
+		Cloth("Hat1", "Head", 50);
+		Cloth("Boots", "Foots", 50);
+		DressedHero();
+		var script = World.Prefab("Dresser", typeof(Code));
+		script.GetComponent<Code>().code = "void start,send hero WearOne Head/Hat1,send hero ColorOne Skin/50/25/0,delay 1,send hero WearGroup -/-/-/-/Boots,delay 1,send hero WearGroup";
+		Object.Instantiate(script);
+		World.Frames(2);
+		Assert.NotNull(Slot("Head").GetComponent<ClothControl>());
+		Assert.Equal(new Color(0.5f, 0.25f, 0, 1), Slot("Body").GetComponent<SpriteRenderer>().color);
+		Assert.Equal(new Color(0.5f, 0.25f, 0, 1), Data.it.hero.color[0].color);
+		World.Frames(55);
+		Assert.Equal("Foots", Slot("Foots").GetComponent<ClothControl>().Group);
+		Assert.NotNull(Slot("Head").GetComponent<ClothControl>());
+		World.Frames(55);
+		Assert.All(HeroFX.it.GetComponentsInChildren<CustomTag>(), t => Assert.Null(t.GetComponent<ClothControl>()));
+	}
+
+	[Fact]
 	public void BuyingIsRefusedWhenHeldOrShortOfGold()
 	{
 		World.Start();

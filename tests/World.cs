@@ -22,6 +22,7 @@ public static class World
 		Game.SaveSlot = 0;
 		Game.CharName = string.Empty;
 		Game.toLastLevelIcon = false;
+		CameraView.Quake(0, 0);
 		Boot.Build(ceGame);
 		Game.it.LOAD();
 	}
