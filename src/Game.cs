@@ -179,7 +179,12 @@ public class Game : MonoBehaviour
 
 	public void ToHUDLayer(GameObject go)
 	{
-		foreach (Transform t in go.GetComponentsInChildren<Transform>()) t.gameObject.layer = 5;
+		SetLayer(go, 5);
+	}
+
+	static void SetLayer(GameObject go, int layer)
+	{
+		foreach (Transform t in go.GetComponentsInChildren<Transform>()) t.gameObject.layer = layer;
 	}
 
 	//==== Levels
@@ -198,7 +203,7 @@ public class Game : MonoBehaviour
 		LastHelper = prefab;
 		Helper = Instantiate(prefab);
 		Helper.name = prefab.name;
-		foreach (Transform t in Helper.GetComponentsInChildren<Transform>()) t.gameObject.layer = layer;
+		SetLayer(Helper, layer);
 	}
 
 	//==== Sounds, texts and parts

@@ -34,6 +34,7 @@ public class Match3 : MonoBehaviour
 	[HideInInspector]
 	public int timeStop;
 
+	static readonly Vector2Int[] Sides = { new Vector2Int(1, 0), new Vector2Int(-1, 0), new Vector2Int(0, 1), new Vector2Int(0, -1) };
 	List<Block> noFall = new List<Block>();
 	bool fallTest;
 
@@ -53,8 +54,8 @@ public class Match3 : MonoBehaviour
 		HeroFX.GetEXP = 0;
 		HeroFX.GetGold = 0;
 		GoldGO = GoldParts;
-		Curtains curt = GetComponentsInChildren<Curtains>().Length > 0 ? GetComponentsInChildren<Curtains>()[0] : null;
-		if (curt) Match3.Curtains = curt.GetComponent<Animator>();
+		Curtains[] curt = GetComponentsInChildren<Curtains>();
+		if (curt.Length > 0) Match3.Curtains = curt[0].GetComponent<Animator>();
 	}
 
 	void Start()
@@ -251,7 +252,7 @@ public class Match3 : MonoBehaviour
 		if (noCombo) return group;
 		for (int n = 0; n < group.Count; n++)
 		{
-			foreach (Vector2Int d in new Vector2Int[] { new Vector2Int(1, 0), new Vector2Int(-1, 0), new Vector2Int(0, 1), new Vector2Int(0, -1) })
+			foreach (Vector2Int d in Sides)
 			{
 				Vector2Int p = group[n] + d;
 				if (!Inside(p) || group.Contains(p) || LockMap[p.x, p.y]) continue;
@@ -324,7 +325,7 @@ public class Match3 : MonoBehaviour
 		}
 		foreach (Vector2Int p in broken)
 		{
-			foreach (Vector2Int d in new Vector2Int[] { new Vector2Int(1, 0), new Vector2Int(-1, 0), new Vector2Int(0, 1), new Vector2Int(0, -1) })
+			foreach (Vector2Int d in Sides)
 			{
 				Vector2Int q = p + d;
 				if (Inside(q) && LockMap[q.x, q.y]) LockMap[q.x, q.y].CrushHP("near");
