@@ -47,6 +47,11 @@ public class Game : MonoBehaviour
 	public static GameObject LastLevelIcon;
 	public static bool isBlocksNoClick;
 
+	// What [Data] holds when the game starts: a new game begins with it.
+	string[][] newItems;
+	string[] newCustom;
+	Color[] newColors;
+
 	public static float delta { get { return Time.deltaTime * 50f; } }
 	public static float deltaB { get { return Time.unscaledDeltaTime * 50f; } }
 
@@ -74,6 +79,10 @@ public class Game : MonoBehaviour
 		GetComponentsInChildren<Lib>()[0].Init();
 		Award = GetComponentsInChildren<AwardWork>()[0];
 		Award.Init();
+		HeroFX.SetDefaultInit();
+		newItems = System.Array.ConvertAll(Data.it.container, c => (string[])c.items.Clone());
+		newCustom = (string[])Data.it.hero.custom.Clone();
+		newColors = System.Array.ConvertAll(Data.it.hero.color, c => c.color);
 		Music = GetComponent<AudioSource>();
 		if (!Music) Music = gameObject.AddComponent<AudioSource>();
 		sfx = gameObject.AddComponent<AudioSource>();
@@ -273,6 +282,9 @@ public class Game : MonoBehaviour
 		{
 			HeroFX.SetDefaultInit();
 			Award.ResetIt();
+			for (int i = 0; i < newItems.Length; i++) Data.it.container[i].items = (string[])newItems[i].Clone();
+			Data.it.hero.custom = (string[])newCustom.Clone();
+			for (int i = 0; i < newColors.Length; i++) Data.it.hero.color[i].color = newColors[i];
 			return;
 		}
 		CharName = Saver.GetString(n + "CharName");

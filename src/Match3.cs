@@ -113,7 +113,7 @@ public class Match3 : MonoBehaviour
 	//==== Blocks
 	public void CreateTile(int x, int y)
 	{
-		if (Map[x, y]) return;
+		if (Map[x, y]) Map[x, y].Faller();
 		GameObject prefab = ChooseBlock();
 		if (!prefab) return;
 		GameObject go = Instantiate(prefab);

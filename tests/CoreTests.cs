@@ -82,12 +82,18 @@ public class CoreTests
 		HeroFX.Gold = 50;
 		HeroFX.Rang = 4;
 		Game.I["Quest"] = 3;
+		Data.it.container[1].AddItem("Hat1");
+		Data.it.hero.custom[1] = "Hat1";
+		Data.it.hero.color[1].color = new Color(1, 0, 0);
 		Game.SaveSlot = 3;
 		Game.it.LOAD();
 		Assert.Equal(0, HeroFX.Gold);
 		Assert.Equal(1, HeroFX.Rang);
 		Assert.Equal(0, Game.I["Quest"]);
 		Assert.Equal(HeroFX.MaxHP, HeroFX.HP);
+		Assert.Empty(Data.it.container[1].items);
+		Assert.Null(Data.it.hero.custom[1]);
+		Assert.Equal(Color.white, Data.it.hero.color[1].color);
 	}
 
 	public static GameObject TalkMenu()

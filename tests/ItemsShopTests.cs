@@ -97,9 +97,11 @@ public class ItemsShopTests
 		var wood = Levels.BlockPrefab("Wood");
 		wood.GetComponent<Block>().GetMode = "item";
 		wood.GetComponent<Block>().FallMode = "get";
-		Levels.Put(wood, 2, 2);
+		Block trapped = Levels.Put(wood, 2, 2);
 		Use("UseTrap");
 		Assert.Equal("Wood", HeroFX.GetItems.Single().id);
+		Assert.NotSame(trapped, Match3.Map[2, 2]);
+		Assert.Equal("Red", Match3.Map[2, 2].name);
 		Assert.Equal(4, Game.I["UseTrap"]);
 
 		Block[] before = Match3.Map.Cast<Block>().ToArray();

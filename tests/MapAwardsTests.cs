@@ -11,7 +11,8 @@ public class MapAwardsTests
 	[Fact]
 	public void AwardIsGivenShownListedAndSaved()
 	{
-		World.Start();
+		HeroFX.Stars = null; // as in a fresh program, before [Game] boots
+		World.Start(load: false);
 		Levels.Hero();
 		Game.Award.Awards = new[] { Award("awGold1"), Award("awRang1"), Award("awCE") };
 		Game.Award.AwardsCheck = new int[3];
@@ -22,6 +23,7 @@ public class MapAwardsTests
 		World.Frames(10);
 		Assert.Empty(Game.Menus);
 
+		Game.it.LOAD();
 		HeroFX.Gold = 5000;
 		World.Frames(10);
 		Assert.Equal("AwardMessage", Game.MENU.name);

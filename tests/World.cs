@@ -11,7 +11,7 @@ using Object = UnityEngine.Object;
 
 public static class World
 {
-	public static void Start(bool ceGame = false)
+	public static void Start(bool ceGame = false, bool load = true)
 	{
 		Player.Clear();
 		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
@@ -24,7 +24,7 @@ public static class World
 		Game.toLastLevelIcon = false;
 		CameraView.Quake(0, 0);
 		Boot.Build(ceGame);
-		Game.it.LOAD();
+		if (load) Game.it.LOAD();
 	}
 
 	public static void Frames(int n = 1)
