@@ -169,7 +169,7 @@ public class Button : MonoBehaviour {
 				Action();
 				return;
 			}
-			if (Key.GetKeyDown(Key.KEYMAP) && UseAtHotKey == "Action") {
+			if (Key.GetKeyDown(Key.KEYMAP) && UseAtHotKey == "Map") {
 				Action();
 				return;
 			}

@@ -48,6 +48,7 @@ public class Container : MonoBehaviour
                 return true;
             }
 
+            items = new string[] { _name };
             return true;
         }
     }
@@ -74,7 +75,7 @@ public class Container : MonoBehaviour
     public bool LoadIt(string name)
     {
         string _str = Saver.GetString(name);
-        items = _str.Split("/"[0]);
+        items = Game.isEmpty(_str) ? new string[0] : _str.Split("/"[0]);
         print("LOAD _TXT: "+items+"<>"+name);
         return true;
     }

@@ -316,7 +316,7 @@ public class Key : MonoBehaviour
         }
     }
 
-    public static int GetAxisRaw(string name) { return Mathf.RoundToInt(GetMenuAxis(name)); }
+    public static int GetAxisRaw(string name) { return Mathf.RoundToInt(GetAxis(name)); }
     public static float GetAxis(string name)
     {
         if (!NoJam()) { return 0; }

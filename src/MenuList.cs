@@ -57,7 +57,7 @@ public class MenuList : MonoBehaviour
 
     void OnDestroy()
     {
-        for (int n = 0; n < list.Count; n++)
+        for (int n = list.Count - 1; n >= 0; n--)
         {
             if (!list[n]) { list.RemoveAt(n); }
             else
@@ -76,6 +76,7 @@ public class MenuList : MonoBehaviour
             {
                 print("Remove!!!");
                 list.RemoveAt(n);
+                n--;
             } 
             else if (list[n].target == trg && list[n].Mode == md) { return list[n]; }
         }
@@ -124,7 +125,7 @@ public class MenuList : MonoBehaviour
     {
         int n = 0;
         int LS = Size.x * Size.y;
-        butt = new Button[MenuNames.Length];
+        butt = new Button[MenuNames.Length - FirstSlot];
         for (int m = Size.y - 1; m >= 0; m--)
         {
             for (int k = 0; k < Size.x; k++)
@@ -274,10 +275,10 @@ public class MenuList : MonoBehaviour
         }
         else
         {
-            MenuNames = new string[LastArray.Length - FirstSlot];
+            MenuNames = new string[LastArray.Length];
 
-            if (Size.x > MenuNames.Length) { Size.x = MenuNames.Length; }
-            if (Size.x > 0) { Size.y = Mathf.CeilToInt((float)MenuNames.Length / (float)Size.x); }
+            if (Size.x > MenuNames.Length - FirstSlot) { Size.x = MenuNames.Length - FirstSlot; }
+            if (Size.x > 0) { Size.y = Mathf.CeilToInt((float)(MenuNames.Length - FirstSlot) / (float)Size.x); }
         }
 
         for (int n = 0; n < MenuNames.Length; n++)

@@ -100,9 +100,10 @@ public class NPC : MonoBehaviour
         _str = Saver.GetString(name+"Clr");
         print(">>> ##### LOAD COLOR: "+_str);
         string[] _colorList = _str.Split("/"[0]);
-        for(int i = 0;i < color.Length;i++)
+        for(int i = 0;i < color.Length && i < _colorList.Length;i++)
         {
             string[] _clr = _colorList[i].Split("*"[0]);
+            if(_clr.Length < 3) break;
             color[i].color = new Color(Game.it.HEXColor(_clr[0]),Game.it.HEXColor(_clr[1]),Game.it.HEXColor(_clr[2]));
             print("REAL COLOR: "+i+" "+color[i].color);
         }

@@ -35,6 +35,7 @@ public class CoreTests
 		HeroFX.Gold = 120;
 		Game.I["Quest"] = 7;
 		Game.it.SAVE();
+		Data.it.hero.color = Data.it.hero.color.Append(new IdColor { id = "Eyes", color = new Color(1, 0, 0) }).ToArray();
 		HeroFX.Gold = 0;
 		Game.I.Clear();
 
@@ -51,6 +52,7 @@ public class CoreTests
 		Assert.Equal("Ann", Game.CharName);
 		Assert.Equal(120, HeroFX.Gold);
 		Assert.Equal(7, Game.I["Quest"]);
+		Assert.Empty(Data.it.container[0].items);
 
 		Game.SaveSlot = 0;
 		var deleter = Slot(1, true, "void press,send it Deleter");

@@ -147,12 +147,16 @@ public class TextInputTests
 		Object.Instantiate(prefab);
 		World.Frames();
 		World.Key("z");
+		World.Key("s");
 		Assert.Equal(1, Game.I["pressed"]);
 
 		Input.Press("z");
 		Key.SetJam();
 		Assert.False(Key.GetKeyDown("z"));
 		Assert.False(Key.GetKey("x"));
+		Input.Press("left");
+		Assert.Equal(0, Key.GetAxisRaw("Horizontal"));
+		Input.Release("left");
 		Input.Release("z");
 		World.Frames();
 		Assert.False(Key.JamAll || Key.GetKey("z"));

@@ -170,5 +170,18 @@ public class WardrobeTests
 		hat.BuyIt(null);
 		Assert.Single(Data.it.GetContainerData("Head").items);
 		Assert.Equal(150, HeroFX.Gold);
+		Data.it.GetContainerData("Hair").MaxItems = 1;
+		Object.Instantiate(Cloth("Wig", "Hair", 10)).GetComponent<ClothControl>().BuyIt(null);
+		Assert.Equal(new[] { "Wig(Clone)" }, Data.it.GetContainerData("Hair").items);
+
+		Levels.Hero();
+		Data.it.GetContainerData("Head").items = new[] { "Hat2", "Hat2", "Wig" };
+		var owned = World.Prefab("Owned");
+		var list = ListPrefab(owned, "List", "Head", "hero", World.ButtonPrefab("Slot")).GetComponent<MenuList>();
+		list.ForceResizeArray = true;
+		list.FirstSlot = 1;
+		owned = Object.Instantiate(owned);
+		World.Frames();
+		Assert.Equal(new[] { "Hat2", "Wig" }, owned.GetComponentsInChildren<Button>().Select(b => b.MyContent.name));
 	}
 }

@@ -21,7 +21,7 @@ public static class World
 		Game.Answer = Game.Choices = string.Empty;
 		Game.SaveSlot = 0;
 		Game.CharName = string.Empty;
-		Game.toLastLevelIcon = false;
+		Game.toLastLevelIcon = global::Key.JamAxis = false;
 		CameraView.Quake(0, 0);
 		Boot.Build(ceGame);
 		if (load) Game.it.LOAD();
