@@ -162,7 +162,7 @@ trans.localPosition = new Vector2(Place.x-offset.x + (Match3.Move.x*-10), Place.
 		trans.localScale = Vector3.zero;
 		startAngle = trans.localEulerAngles.z;
 		fallMode = string.Empty;
-		if (ExpPlus > 0) { ExpPlus += Mathf.RoundToInt(ExpPlus * Random.Range(0.9f, 1.1f)); }
+		if (ExpPlus > 0) { ExpPlus = Mathf.RoundToInt(ExpPlus * Random.Range(0.9f, 1.1f)); }
 
 		MaskOn(true);
 		CursorsInit();
@@ -488,6 +488,7 @@ trans.localPosition = new Vector2(Place.x-offset.x + (Match3.Move.x*-10), Place.
 			trans.Translate(Vector3.up * 0.6f * Game.delta);
 			posf = trans.localScale;
 			posf = new Vector3(posf.x,0,trans.localScale.z);
+			trans.localScale = posf;
 		}
 		trans.Translate(Vector3.up * 0.0150f * Game.delta);
 
@@ -806,7 +807,7 @@ else if (Game.I[NeedTool] > 0)
 					a.y = Mathf.Clamp(a.y, 0, Match3.it.Size.y - 1);
 					if (a == Place) { continue; }
 
-		if (Match3.LockMap[Place.x, Place.y] == false)
+		if (Match3.LockMap[a.x, a.y] == false)
 		if (Match3.Map[a.x, a.y]) {
 						if (Match3.Map[a.x, a.y].Type == "foe") { continue; }
 						if (Match3.Map[a.x, a.y].Type == "lair") { continue; }
@@ -839,7 +840,7 @@ else if (Game.I[NeedTool] > 0)
 
 					if (a == Place) { return; }
 					if (AI == "eat"){
-						target = trans;
+						if (Match3.Map[a.x, a.y]) { Match3.Map[a.x, a.y].target = trans; }
 						Match3.it.ChangePlaces(Place, a, true);
 					}
 					else {
@@ -1005,7 +1006,7 @@ Game.Last.transform.position = transform.position + new Vector3(0,0,-1.5f);
 		{
 			for (int y = 0; y < Match3.it.Size.y; y++)
 			{
-			if (Match3.LockMap[Place.x, Place.y] == false)
+			if (Match3.LockMap[x, y] == false)
 			if (Match3.Map[x, y])
 			if (Match3.Map[x, y].GetMode == str)
 				{
@@ -1050,7 +1051,7 @@ Game.Last.transform.position = transform.position + new Vector3(0,0,-1.5f);
 				for (int i = 0; i < Match3.it.Size.x; i++)
 				{for (int x = 0; x < Match3.it.Size.y; x++)
 				{
-					if (Match3.LockMap[Place.x, Place.y] == false)
+					if (Match3.LockMap[i, x] == false)
 					if (Match3.Map[i,x])
 					if (Match3.Map[i,x].Type == "foe"){
 						if (Match3.it)

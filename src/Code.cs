@@ -536,7 +536,7 @@ public class Code : Vars
                     Last = (GameObject)Instantiate(origem, destino.transform.position, Quaternion.identity);
                     Destroy(destino);
                 }
-                if (!Game.isEmpty(WORD[3])) Last.transform.parent = GrabObject(WORD[3]).transform;
+                if (origem && destino && !Game.isEmpty(WORD[3])) Last.transform.parent = GrabObject(WORD[3]).transform;
                 break;
 
             case "parent":
@@ -636,7 +636,7 @@ public class Code : Vars
             case "str":     //Compara uma String   if str "Nome do Carro" = $Aux    <<<< pode ser tambem um  .var
                 if (WORD[2].IndexOf("$") == 0)
                     return IfName(Game.S[WORD[2].Substring(1)], WORD[3], WORD[4]);
-                else if (WORD[1].IndexOf(".") == 0) //Variavel do "it"
+                else if (WORD[2].IndexOf(".") == 0) //Variavel do "it"
                     return IfName(S[WORD[2].Substring(1)], WORD[3], WORD[4]);
                 else                //Variavel de objeto .meuCarro.str
                 {
@@ -843,7 +843,7 @@ public class Code : Vars
                 if (this.transform.parent && this.transform.parent.parent) return this.transform.parent.parent.gameObject;
                 return null;
             case "child":
-                if (this.transform.GetChild(0)) return this.transform.GetChild(0).gameObject;
+                if (this.transform.childCount > 0) return this.transform.GetChild(0).gameObject;
                 return null;
             case "last":
                 if (Last) return Last;

@@ -27,6 +27,7 @@ public class EasyLang : MonoBehaviour {
 		text = Lang.T(text);
 		text = text.Replace('/', '\n');
 		textObj.text = text;
+		oldText = text;
 	}
 
 	public void RenameText (string txt) {

@@ -273,6 +273,7 @@ public class ItemUse : MonoBehaviour
         Message.it.Run(Lang.T("Created!"));
         HeroFX.Gold -= CraftPrice;
         Game.I[gameObject.name] += Count;
+        if (Game.I[gameObject.name] > 99) Game.I[gameObject.name] = 99;
         Game.PlaySFX(Lib.SFX("Menu Clap2"));
     }
 

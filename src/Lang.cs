@@ -13,14 +13,14 @@ public class Lang : MonoBehaviour
         string filepath = Path.Combine(Application.streamingAssetsPath, "DMode.txt");
         if (File.Exists(filepath))
         {
-            DotMode = File.ReadAllText(filepath);
+            DotMode = File.ReadAllText(filepath).Trim();
         }
 
         string lanf = Path.Combine(Application.streamingAssetsPath, "Lang.txt");
         string lang = string.Empty;
         if (File.Exists(lanf)) 
         {
-            lang = File.ReadAllText(lanf);
+            lang = File.ReadAllText(lanf).Trim();
             lanf = Path.Combine(Application.streamingAssetsPath, lang); 
         }
         else { return; }
@@ -63,8 +63,8 @@ public class Lang : MonoBehaviour
         string ch = string.Empty;
         switch (DotMode)
         {
-            case "space": if (HeroFX.Gold > 999) { ch = " "; } break;
-            case "9999": if (HeroFX.Gold > 9999) { ch = "."; } break;
+            case "space": if (_num > 999) { ch = " "; } break;
+            case "9999": if (_num > 9999) { ch = "."; } break;
             default: return string.Empty + _num;
         }
         string numstr = string.Empty + _num;

@@ -44,7 +44,7 @@ public class Lib : MonoBehaviour
 
         for (int i=0; i < Sounds.Length; i++)
             {
-            if (! Game.isEmpty(Sounds[i].name) && !sfx.ContainsKey(Sounds[i].name))
+            if (Sounds[i] && ! Game.isEmpty(Sounds[i].name) && !sfx.ContainsKey(Sounds[i].name))
                 {
                 sfx.Add(Sounds[i].name, Sounds[i]);
                 }

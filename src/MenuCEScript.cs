@@ -83,7 +83,7 @@ public class MenuCEScript : MonoBehaviour
     {
         Sprite sp = rend.sprite;
 
-        Texture2D ts = AddLogoWatermark(sp.texture, MiniLogoTexture, 0, 0);
+        Texture2D ts = AddLogoWatermark(Instantiate(sp.texture), MiniLogoTexture, 0, 0);
 
         byte[] bt = ts.EncodeToPNG();
 

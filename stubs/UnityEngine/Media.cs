@@ -81,6 +81,8 @@ namespace UnityEngine
 			return stream.ToArray();
 		}
 		static byte Byte(float f) => (byte)Math.Round(Mathf.Clamp01(f) * 255);
+
+		internal Texture2D Copy() { var t = new Texture2D(width, height) { name = name + "(Clone)" }; pixels.CopyTo(t.pixels, 0); return t; }
 	}
 
 	public class Animator : Behaviour

@@ -48,6 +48,7 @@ namespace UnityEngine
 		static Object Clone(Object original)
 		{
 			if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
+			if (original is Texture2D texture) return texture.Copy();
 			GameObject source = original is GameObject g ? g : ((Component)original).gameObject;
 			var map = new Dictionary<Object, Object>();
 			GameObject copy = source.CopyHierarchy(map);
