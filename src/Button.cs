@@ -256,7 +256,7 @@ public class Button : MonoBehaviour {
 
 	public void ContentToButton (GameObject go, bool _isNew=false) {
 		if (_isNew == true) {
-			MyContent = Instantiate(go) as GameObject;
+			MyContent = Instantiate(go);
 			MyContent.name = go.name;
 			if (MASTER.SCALE != 1f) {
 				MyContent.transform.localScale*=MASTER.SCALE;

@@ -524,7 +524,7 @@ public class Code : Vars
                 break;
 
             case "create":
-                Last = (GameObject)Instantiate(GrabObject(WORD[1]), GrabVector(WORD[2]), Quaternion.identity);
+                Last = Instantiate(GrabObject(WORD[1]), GrabVector(WORD[2]), Quaternion.identity);
                 if (!Game.isEmpty(WORD[3])) Last.transform.parent = GrabObject(WORD[3]).transform;
                 break;
 
@@ -533,7 +533,7 @@ public class Code : Vars
                 GameObject destino = GrabObject(WORD[2]);
                 if (origem && destino)
                 {
-                    Last = (GameObject)Instantiate(origem, destino.transform.position, Quaternion.identity);
+                    Last = Instantiate(origem, destino.transform.position, Quaternion.identity);
                     Destroy(destino);
                 }
                 if (origem && destino && !Game.isEmpty(WORD[3])) Last.transform.parent = GrabObject(WORD[3]).transform;

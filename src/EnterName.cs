@@ -89,7 +89,7 @@ public class EnterName : MonoBehaviour
                 case '$': return;
                 case '%': return;
                 case '&': return;
-                case (char)39: return;
+                case '\'': return;
                 case '(': return;
                 case ')': return;
                 case '*': return;

@@ -114,7 +114,7 @@ public class FlyStar : MonoBehaviour
 			Game.it.CreateText("+"+GoldBonus+" "+Lang.T("Gold"), trans.position + new Vector3(0, 0, -3), new Color(1, 0.9F, 0, 0.75F), Random.Range(-5, 5), 0.25F);
 			HeroFX.GetGold+=GoldBonus;
 			HeroFX.Gold +=GoldBonus;
-			Game.Last = Instantiate(PartsFX) as GameObject;
+			Game.Last = Instantiate(PartsFX);
 			Game.Last.transform.position = trans.position + new Vector3(0,0,-2);
 		}
 	}

@@ -278,7 +278,7 @@ public class MenuList : MonoBehaviour
             MenuNames = new string[LastArray.Length];
 
             if (Size.x > MenuNames.Length - FirstSlot) { Size.x = MenuNames.Length - FirstSlot; }
-            if (Size.x > 0) { Size.y = Mathf.CeilToInt((float)(MenuNames.Length - FirstSlot) / (float)Size.x); }
+            if (Size.x > 0) { Size.y = Mathf.CeilToInt((float)(MenuNames.Length - FirstSlot) / Size.x); }
         }
 
         for (int n = 0; n < MenuNames.Length; n++)

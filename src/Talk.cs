@@ -151,7 +151,7 @@ public void SendAnswers (string text){
   if(StopTalkText) return;
   delayText += Game.deltaB;
   
-  float _wordTime = (float)1000;
+  float _wordTime = 1000f;
   
   if(wordLength < TalkText.Length){
    wordLength += Mathf.RoundToInt( _wordTime * Game.deltaB);

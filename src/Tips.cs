@@ -35,7 +35,7 @@ public class Tips : MonoBehaviour
 			this.timer = 0f;
 			localPosition.z -= 1000f;
 		}
-		else if (Game.MENU && ((UnityEngine.Object)Game.MENU).name == "PauseMenu")
+		else if (Game.MENU && Game.MENU.name == "PauseMenu")
 		{
 			localPosition.x += 0.6f;
 			localPosition.y += 2.2f;

@@ -44,6 +44,7 @@ namespace UnityEngine
 			t.localEulerAngles = rotation.eulerAngles;
 			return o;
 		}
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Instantiate((Object)original, position, rotation);
 
 		static Object Clone(Object original)
 		{
