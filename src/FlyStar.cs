@@ -121,7 +121,7 @@ public class FlyStar : MonoBehaviour
 
 	Vector2Int FindEmptySector()
 	{
-		List<Vector2Int> _Locks = new List<Vector2Int>();
+		List<Vector2Int> _Free = new List<Vector2Int>();
 
 		for (int x = 0; x < Match3.it.Size.x; x++)
 		{
@@ -130,15 +130,15 @@ public class FlyStar : MonoBehaviour
 				if (Match3.LockMap[x, y] == null)
 				{
 					if (Place.x != x && Place.y != y)
-					_Locks.Add(new Vector2Int(x, y));
+					_Free.Add(new Vector2Int(x, y));
 				}
 			}
 		}
 		
-		if (_Locks.Count <= 0) _Locks.Add(Place);
+		if (_Free.Count <= 0) _Free.Add(Place);
 		
-		if(_Locks.Count>0)
-		return _Locks[Random.Range(0, _Locks.Count)];
+		if(_Free.Count>0)
+		return _Free[Random.Range(0, _Free.Count)];
 
 		return Vector2Int.zero;
 	}

@@ -27,24 +27,24 @@ public class Lang : MonoBehaviour
 
         if (File.Exists(lanf))
         {
-            string dataAsJson = File.ReadAllText(lanf);
-            dataAsJson = dataAsJson.Replace("\r", string.Empty);
-            string[] lines = dataAsJson.Split('\n');
-            string[] widths;
+            string fileText = File.ReadAllText(lanf);
+            fileText = fileText.Replace("\r", string.Empty);
+            string[] lines = fileText.Split('\n');
+            string[] pair;
             for (int i = 0; i < lines.Length; i++)
             {
                 if (!Game.isEmpty(lines[i]))
                 {
                     if (lines[i].Substring(0, 1) != "#")
                     {
-                        widths = lines[i].Split('#');
-                        if(widths.Length > 1)
+                        pair = lines[i].Split('#');
+                        if(pair.Length > 1)
                         {
-                            if (!S.ContainsKey(widths[0]))
+                            if (!S.ContainsKey(pair[0]))
                             {
-                                S.Add(widths[0], widths[1]);
+                                S.Add(pair[0], pair[1]);
                             }
-                            else { print("DOUBLE WORD: " + i + " " + widths[0] + "  ... " + widths[1]); }
+                            else { print("DOUBLE WORD: " + i + " " + pair[0] + "  ... " + pair[1]); }
                         }
                     }
                 }

@@ -72,9 +72,9 @@ public class LogoRead : MonoBehaviour
     {
         string filepath = Path.Combine(Application.streamingAssetsPath, "Logo/Logo.txt");
 
-        string dataAsJson = File.ReadAllText(filepath);
-        dataAsJson = dataAsJson.Replace("\r", string.Empty);
-        string[] lines = dataAsJson.Split('\n');
+        string fileText = File.ReadAllText(filepath);
+        fileText = fileText.Replace("\r", string.Empty);
+        string[] lines = fileText.Split('\n');
         string fp = string.Empty;
         List<Texture2D> texs = new List<Texture2D>();
 

@@ -26,28 +26,28 @@ public class ShopNPC : MonoBehaviour
 		if(ML.Mode == "sell")
 		{
 			int length = goods.Length;
-			List<string> ML2 = new List<string>();
+			List<string> owned = new List<string>();
 			for(int i=0; i < length; i++)
 			{
 				string itemName = goods[i].name;
 
 				if(Game.I[itemName] > 0){
-					ML2.Add(itemName);
+					owned.Add(itemName);
 				}
 			}
 
 			Options(ML);
 
 
-			if(ML2.Count > 0)
+			if(owned.Count > 0)
 			{
-				length = ML2.Count;
+				length = owned.Count;
 				MenuList.LastArray = new string[length];
 				MenuList.LastNames = new string[length];
 				for(int i=0; i < length; i++)
 				{
-					MenuList.LastArray[i] = ML2[i];
-					string name = string.Empty+Game.I[ML2[i]];
+					MenuList.LastArray[i] = owned[i];
+					string name = string.Empty+Game.I[owned[i]];
 					MenuList.LastNames[i] = name;
 				}
 			}
