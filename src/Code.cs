@@ -376,8 +376,7 @@ public class Code : Vars
                 break;
 
             case "onCam":
-                Vector3 position = this.transform.position;
-                CameraView.view = new Vector3(position.x, this.transform.position.y, 0);
+                CameraView.view = new Vector3(this.transform.position.x, this.transform.position.y, 0);
                 break;
 
             case "setJam":

@@ -73,7 +73,7 @@ public class HeroFX : MonoBehaviour
 		Energy = MaxEnergy;
 		Gold = 0;
 
-		MonoBehaviour.print("&&&&&&&&&&&& RESET STARS");
+		print("&&&&&&&&&&&& RESET STARS");
 
 		Stars = new Vector3Int[200];
 
@@ -90,14 +90,14 @@ public class HeroFX : MonoBehaviour
 		loadedName = name;
 		Rang = Saver.GetInt(loadedName + "Rang");
 		EXP = Saver.GetInt(loadedName + "EXP");
-		MonoBehaviour.print("EXP: "+EXP);
+		print("EXP: "+EXP);
 		MaxHP = Saver.GetInt(loadedName + "MaxHP");
 		HP = MaxHP;
 		MaxEnergy = Saver.GetInt(loadedName + "MaxEnergy");
 		Energy = MaxEnergy;
 		Gold = Saver.GetInt(loadedName + "Gold");
 
-		MonoBehaviour.print("&&&&&&&&&&&& LOAD STARS");
+		print("&&&&&&&&&&&& LOAD STARS");
 
 		LoadStars(loadedName);
 	}
@@ -110,8 +110,8 @@ public class HeroFX : MonoBehaviour
 		Saver.SetInt(name + "MaxHP", MaxHP);
 		Saver.SetInt(name + "MaxEnergy", MaxEnergy);
 
-		MonoBehaviour.print("MaxHP: "+MaxHP);
-		MonoBehaviour.print("MaxEnergy: "+MaxEnergy);
+		print("MaxHP: "+MaxHP);
+		print("MaxEnergy: "+MaxEnergy);
 
 		Saver.SetInt(name + "Gold", Gold);
 
@@ -418,7 +418,7 @@ public class HeroFX : MonoBehaviour
 
 	public void PlusEXP()
 	{
-		MonoBehaviour.print("PLUS EXP n GOLD!");
+		print("PLUS EXP n GOLD!");
 		EXP += GetEXP;
 	}
 
@@ -537,7 +537,7 @@ public class HeroFX : MonoBehaviour
 			_txt += string.Empty + ShiftStars(i);
 		}
 
-		MonoBehaviour.print(">>>>>>>>>> _stars.Length: "+ _txt.Length +" "+ _txt);
+		print(">>>>>>>>>> _stars.Length: "+ _txt.Length +" "+ _txt);
 
 		Saver.SetString(_name+"Stars",_txt);
 	}
@@ -548,7 +548,7 @@ public class HeroFX : MonoBehaviour
 		
 		Stars = new Vector3Int[_txt.Length];
 
-		MonoBehaviour.print(">>>>>>>>>> Stars.Length: " + Stars.Length);
+		print(">>>>>>>>>> Stars.Length: " + Stars.Length);
 
 		for (int i = 0; i < Stars.Length; i++)
 		{

@@ -7,7 +7,7 @@ using UnityEngine.Events;
 public class MenuList : MonoBehaviour
 {
 
-    private UnityEngine.Vector2 offset;
+    private Vector2 offset;
 
     public int LAYER = 5;
     public int ORDER;

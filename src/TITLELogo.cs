@@ -8,7 +8,7 @@ public class TITLELogo : MonoBehaviour
 
 	private void Awake()
 	{
-		this.OtherTextureLogo();
+		OtherTextureLogo();
 	}
 
 	private void OtherTextureLogo()
@@ -17,10 +17,10 @@ public class TITLELogo : MonoBehaviour
 		if (File.Exists(path))
 		{
 			byte[] data = File.ReadAllBytes(path);
-			this.MyTexture = new Texture2D(2, 2);
-			this.MyTexture.LoadImage(data);
-			this.rend = base.GetComponent<Renderer>();
-			this.rend.material.mainTexture = this.MyTexture;
+			MyTexture = new Texture2D(2, 2);
+			MyTexture.LoadImage(data);
+			rend = GetComponent<Renderer>();
+			rend.material.mainTexture = MyTexture;
 		}
 	}
 }

@@ -12,27 +12,26 @@ public class Tips : MonoBehaviour
 
 	private void Awake()
 	{
-		Tips.it = this;
-		this.trans = base.transform;
-		this.initPos = this.trans.localPosition;
-		this.trans.localPosition += new Vector3(0f, 0f, -1000f);
-		this.textMesh = base.transform.Find("Text").GetComponent<TMP_Text>();
-		this.oldText = string.Empty;
-		this.timer = 0f;
+		it = this;
+		trans = transform;
+		initPos = trans.localPosition;
+		trans.localPosition += new Vector3(0f, 0f, -1000f);
+		textMesh = transform.Find("Text").GetComponent<TMP_Text>();
+		oldText = string.Empty;
+		timer = 0f;
 	}
 
 	private void Update()
 	{
-		if (this.timer <= 0.001f)
+		if (timer <= 0.001f)
 		{
 			return;
 		}
-		this.timer -= Game.deltaB * 0.02f;
-		Vector3 localPosition = this.trans.localPosition;
-		localPosition = this.initPos;
-		if (this.timer <= 0.02f)
+		timer -= Game.deltaB * 0.02f;
+		Vector3 localPosition = initPos;
+		if (timer <= 0.02f)
 		{
-			this.timer = 0f;
+			timer = 0f;
 			localPosition.z -= 1000f;
 		}
 		else if (Game.MENU && Game.MENU.name == "PauseMenu")
@@ -40,7 +39,7 @@ public class Tips : MonoBehaviour
 			localPosition.x += 0.6f;
 			localPosition.y += 2.2f;
 		}
-		this.trans.localPosition = localPosition;
+		trans.localPosition = localPosition;
 	}
 
 	public void Show(string text, float _timer=0.1f)
@@ -49,13 +48,13 @@ public class Tips : MonoBehaviour
 		{
 			return;
 		}
-		this.timer = _timer;
-		if (text != this.oldText)
+		timer = _timer;
+		if (text != oldText)
 		{
-			this.oldText = text;
+			oldText = text;
 			string s = Lang.T(text);
 			s = s.Replace("/", "\n");
-			this.textMesh.text = s;
+			textMesh.text = s;
 		}
 	}
 }

@@ -5,6 +5,6 @@ public class WearMenuOpen : MonoBehaviour
 {
 	private void PressIt()
 	{
-		Game.it.OpenMenu("Menu" + base.gameObject.name, null, string.Empty, true, null);
+		Game.it.OpenMenu("Menu" + gameObject.name, null, string.Empty, true, null);
 	}
 }
