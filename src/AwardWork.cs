@@ -198,7 +198,7 @@ public class AwardWork : MonoBehaviour
 			MenuList.LastNames = new string[g];
 			ML.MenuObject = new GameObject[g];
 
-			for(int i = 0; i < 20; i++) {
+			for(int i = 0; i < g; i++) {
 				MenuList.LastArray[i] = Awards[i].name;
 				ML.MenuObject[i] = Awards[i];
 			}
@@ -212,7 +212,7 @@ public class AwardWork : MonoBehaviour
 			MenuList.LastNames = new string[g];
 			ML.MenuObject = new GameObject[g];
 
-			for(int i = 0; i < 4; i++) {
+			for(int i = 0; i < g; i++) {
 				MenuList.LastArray[i] = Awards[i + 20].name;
 				ML.MenuObject[i] = Awards[i + 20];
 			}

@@ -452,8 +452,7 @@ trans.localPosition = new Vector2(Place.x-offset.x + (Match3.Move.x*-10), Place.
 						onceFall = true;
 						if (parts != false)
 						{
-							Vector3 pos = trans.position;
-							posf = new Vector3(pos.x, trans.position.y, trans.position.z + 1f);
+							posf = trans.position + new Vector3(0, 0, 1f);
 							Game.it.Parts(parts, PartsMulty, posf, PartsSprayer);
 						}
 						trans.position = new Vector3(1000,1000,2000);
@@ -467,8 +466,7 @@ trans.localPosition = new Vector2(Place.x-offset.x + (Match3.Move.x*-10), Place.
 						{
 							if (parts != false)
 							{
-								Vector3 pos = trans.position;
-								posf = new Vector3(pos.x, trans.position.y, trans.position.z + 1f);
+								posf = trans.position + new Vector3(0, 0, 1f);
 								Game.it.Parts(parts, PartsMulty, posf, PartsSprayer);
 								trans.position = new Vector3(1000,1000,2000);
 							}
@@ -714,8 +712,7 @@ else if (Game.I[NeedTool] > 0)
 		else
 		{
 			if (Debug == true){print("^^^^^^^^^^^^ Debug: ok3");}
-			Vector3 pos = trans.position;
-			Vector3 fx = new Vector3(pos.x, trans.position.y, trans.position.z - 1f);
+			Vector3 fx = trans.position + new Vector3(0, 0, -1f);
 			Game.it.Parts(parts, PartsMulty*0.2f, fx, PartsSprayer * 0.5f);
 		}
 	}
@@ -793,8 +790,7 @@ else if (Game.I[NeedTool] > 0)
 		if (Game.isEmpty(AI)) { return; }
 		if (OnAI == false) { return; }
 
-		Vector2Int a, b; b= new Vector2Int();
-		a = b;
+		Vector2Int a = new Vector2Int();
 
 		switch (AI)
 		{
@@ -992,7 +988,7 @@ if (LastPlace.x == x && LastPlace.y == y) {
 
 		Match3.Choosed[x,y] = 0;
 		Game.Last = Instantiate(obj);
-		Game.Last.gameObject.name = obj.name;
+		Game.Last.name = obj.name;
 		Match3.Map[x,y] = Game.Last.GetComponent<Block>();
 		Match3.Map[x,y].SetPlace(new Vector2Int(x, y));
 		Match3.Map[x,y].Init();

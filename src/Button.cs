@@ -103,8 +103,7 @@ public class Button : MonoBehaviour {
 		if (MyContent) {
 			if (Input.GetMouseButtonDown(0)) {
 				DragIt = this;
-				Vector3 K = DragIt.transform.position;
-				DragOffset = new Vector3(K.x-Game.MouseWorld.x, DragIt.transform.position.y-Game.MouseWorld.y, DragIt.MyContent.transform.position.z-0.5f);
+				DragOffset = new Vector3(DragIt.transform.position.x-Game.MouseWorld.x, DragIt.transform.position.y-Game.MouseWorld.y, DragIt.MyContent.transform.position.z-0.5f);
 			}
 		}
 	}

@@ -141,7 +141,6 @@ public class Customizer : MonoBehaviour
                         }
                     oldCore[i] = Core[i].slotName;
                     GameObject ob = Lib.obj[Core[i].slotName];
-                    ClothControl cloth = ob.GetComponent<ClothControl>();
                     ChangeCustomObject(find, ob, Core[i].Name);
                     }
                 }
@@ -341,7 +340,7 @@ public class Customizer : MonoBehaviour
             if ( dataType == "NPC" && dataNPC && dataNPC.custom.Length != Core.Length)
                 {
                 dataNPC.custom = new string[Core.Length];
-                print("%%%%%% INIT: " + dataNPC.custom.Length + " " + dataNPC.transform.gameObject.name  );
+                print("%%%%%% INIT: " + dataNPC.custom.Length + " " + dataNPC.gameObject.name  );
                 }
             MenuList.LastArray = new string[Core.Length];
             for (int i = 0; i < MenuList.LastArray.Length; i++)

@@ -27,7 +27,6 @@ public class Lib : MonoBehaviour
         obj.Clear();
         for (int i = 0; i < items.Length; i++)
             {
-            string nextSegment = items[i].ID;
             for (int j = 0; j < items[i].list.Length; j++)
                 {
                 string txt = items[i].list[j].name;

@@ -124,7 +124,6 @@ public class MenuList : MonoBehaviour
     void InitMenu()
     {
         int n = 0;
-        int LS = Size.x * Size.y;
         butt = new Button[MenuNames.Length - FirstSlot];
         for (int m = Size.y - 1; m >= 0; m--)
         {
@@ -245,8 +244,7 @@ public class MenuList : MonoBehaviour
 
     void GetTarget()
     {
-        string Te = target;
-        switch (Te)
+        switch (target)
         {
             case "it": Target = this.gameObject; break;
             case "game": Target = Game.it.gameObject; break;
@@ -308,7 +306,6 @@ public class MenuList : MonoBehaviour
                     string[] Opt = ch.Split("/"[0]);
 
                     int LOpt = Opt.Length;
-                    int n = 0;
 
                     ML.MenuNames = new string[LOpt];
                     ML.MenuTalk = new string[LOpt];
@@ -319,9 +316,8 @@ public class MenuList : MonoBehaviour
                     {
                         ML.MenuNames[m] = string.Empty;
                         LastArray[m] = string.Empty;
-                        ML.MenuTalk[m] = Opt[n];
-                        LastNames[m] = Opt[n];
-                        n++;
+                        ML.MenuTalk[m] = Opt[m];
+                        LastNames[m] = Opt[m];
                     }
                     
                     Game.Choices = string.Empty;
