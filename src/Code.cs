@@ -534,8 +534,8 @@ public class Code : Vars
                 {
                     Last = Instantiate(origem, destino.transform.position, Quaternion.identity);
                     Destroy(destino);
+                    if (!Game.isEmpty(WORD[3])) Last.transform.parent = GrabObject(WORD[3]).transform;
                 }
-                if (origem && destino && !Game.isEmpty(WORD[3])) Last.transform.parent = GrabObject(WORD[3]).transform;
                 break;
 
             case "parent":
